@@ -51,6 +51,7 @@ namespace EnergyAnalyzer
             // Subscribed before FillDataModel, so the stored model's selection goes through
             // Liste_Degisti. There ChangeCheck finds no difference, so Save and Cancel stay
             // disabled.
+            lstModel.ItemsSource = Data.modeller;
             lstModel.SelectionChanged += new SelectionChangedEventHandler(Liste_Degisti);
 
             if(!string.IsNullOrEmpty(Data.portSettings.deviceModel))
@@ -253,11 +254,13 @@ namespace EnergyAnalyzer
         {
             string selectedModel = String.Empty;
             ListBox lb = (ListBox)sender;
+            // A cleared selection shows no picture.
+            ImageDevice.Source = null;
             if (lb.SelectedItem != null)
             {
                 selectedModel = lb.SelectedItem.ToString().Substring(0, 6);
+                ImageDevice.Source = new BitmapImage(new Uri("/EnergyAnalyzer;component/images/model/" + selectedModel + ".jpg", UriKind.Relative));
             }
-            ImageDevice.Source = new BitmapImage(new Uri("/EnergyAnalyzer;component/images/model/" + selectedModel + ".jpg", UriKind.Relative));
 
             this.ChangeCheck();
             if (boolSaveChangedModel)
