@@ -31,6 +31,7 @@ namespace EnergyAnalyzer
         /// <summary>
         /// Registers where a device keeps its model number: the second register pair at
         /// INFO_ADRESI, 648 + 2 on the default map and 232 + 2 on 606351/606352.
+        /// Enum.GetValues gives them in ascending order.
         /// </summary>
         public enum MODEL_ADRESLERI
         {
