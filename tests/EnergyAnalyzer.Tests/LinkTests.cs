@@ -51,10 +51,13 @@ namespace EnergyAnalyzer.Tests
             foreach (int num in Enum.GetValues(typeof(Data.MODEL_ADRESLERI)))
             {
                 rwd.ReadDefaultSettings(Convert.ToUInt16(num), 2);
-                if (rwd.intRegs.Count > 0 && Metodlar.modelSiraGetir(rwd.intRegs.ElementAt(0).Value.ToString()) > -1)
+                if (rwd.intRegs.Count > 0)
                 {
                     found = Metodlar.modelSiraGetir(rwd.intRegs.ElementAt(0).Value.ToString());
-                    break;
+                    if (found > -1)
+                    {
+                        break;
+                    }
                 }
             }
             Assert.Equal(Array.IndexOf(Data.modeller, model), found);
@@ -129,7 +132,6 @@ namespace EnergyAnalyzer.Tests
                 {
                     RedirectStandardOutput = true,
                 };
-                psi.Environment["DOTNET_CLI_UI_LANGUAGE"] = "en";
                 process = Process.Start(psi);
                 string line;
                 while ((line = process.StandardOutput.ReadLine()) != "ready")
