@@ -40,6 +40,7 @@ namespace EnergyAnalyzer
             Sabitler.AYAR_KORUMASI_ADRESI = 652;
             Sabitler.INFO_ADRESI = 648;
             Sabitler.SAYAC_KWH_VERSIYON_SINIRI_GECERLIMI = false;
+            Sabitler.SAYAC_CTVT_VERSIYON_SINIRI = 2.12f;
 
             // Default blocks are back to back: 0+78=78, 78+124=202, 202+68=270, 270+78=348,
             // 348+78=426, 426+2=428, 428+32=460, 460+74=534, and 534+114=648 is INFO_ADRESI.
@@ -73,7 +74,7 @@ namespace EnergyAnalyzer
                 case "607610":
                 case "606161":
                     Sabitler.SAYAC_KWH_VERSIYON_SINIRI_GECERLIMI = true;
-                    // Only these two models raise the CT/VT limit from its initial 2.12.
+                    // Only these two models raise the CT/VT limit from its default 2.12.
                     Sabitler.SAYAC_CTVT_VERSIYON_SINIRI = 2.2f;
                     break;
 

@@ -23,6 +23,11 @@ namespace EnergyAnalyzer.Tests
             Assert.False(OzelDurumlar.Sabitler.ROLE_VARMI);
             Assert.Equal(0, OzelDurumlar.Sabitler.HARMONIK2_MIKTAR);
 
+            // 607610 raises the CT/VT limit, and the next model gets 2.12 back.
+            Data.portSettings.deviceModel = "607610";
+            OzelDurumlar.Getir();
+            Assert.Equal(2.2f, OzelDurumlar.Sabitler.SAYAC_CTVT_VERSIYON_SINIRI);
+
             // A model with no case of its own gets every default back.
             Data.portSettings.deviceModel = "606305";
             OzelDurumlar.Getir();
@@ -32,6 +37,7 @@ namespace EnergyAnalyzer.Tests
             Assert.Equal(68, OzelDurumlar.Sabitler.HARMONIK2_MIKTAR);
             Assert.Equal(40349, OzelDurumlar.Sabitler.MIN_BASLANGIC_ADRESI);
             Assert.True(OzelDurumlar.Sabitler.SAYAC_KWH_VERSIYON_SINIRI_GECERLIMI);
+            Assert.Equal(2.12f, OzelDurumlar.Sabitler.SAYAC_CTVT_VERSIYON_SINIRI);
 
             Data.portSettings.deviceModel = "";
             OzelDurumlar.Getir();
