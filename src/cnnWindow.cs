@@ -243,12 +243,16 @@ namespace EnergyAnalyzer
             this.w.Owner = this;
             // The scan makes at most 7 rates × 3 parity indices × 247 addresses = 5187 attempts,
             // and loopCount counts them one by one, so the bar is driven by the raw attempt count.
-            this.w.progWait.Maximum = 5208;
+            this.w.progWait.Maximum = 5187;
             this.w.progWait.Value = 0;
             this.w.progWait.Visibility = System.Windows.Visibility.Visible;
             this.w.lblESC.Visibility = System.Windows.Visibility.Visible;
             this.w.BorderBrush = System.Windows.Media.Brushes.DarkRed;
             this.w.Show();
+
+            // A scan that finds nothing must not apply the previous scan's hit.
+            tempBaudRate = 0;
+            tempSlaveID = 0;
 
             workerWait = new BackgroundWorker();
             workerWait.WorkerSupportsCancellation = true;
