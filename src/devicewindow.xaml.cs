@@ -128,6 +128,7 @@ namespace EnergyAnalyzer
                         {
                             wW.Close();
                             mWin.CloseCnn();
+                            btnSorgula.IsEnabled = true;
                             return;
                         }
                     }
@@ -135,6 +136,7 @@ namespace EnergyAnalyzer
                     wW.Close();
                     mWin.CloseCnn();
                     Metodlar.AlertGoster(rm.GetString("msgModel", ci), Brushes.DarkRed, this);
+                    btnSorgula.IsEnabled = true;
                     cnnWindow cW = new cnnWindow();
                     cW.Owner = this;
                     cW.ShowDialog();
