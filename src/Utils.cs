@@ -16,8 +16,7 @@ namespace EnergyAnalyzer
                 string ascii = string.Empty;
                 for (int i = 0; i < hexString.Length; i += 2)
                 {
-                    String hs = string.Empty;
-                    hs = hexString.Substring(i, 2);
+                    string hs = hexString.Substring(i, 2);
                     uint decval = Convert.ToUInt32(hs, 16);
                     if (decval > 0)
                     {
@@ -48,29 +47,25 @@ namespace EnergyAnalyzer
         public uint ByteToUint(byte b1, byte b2, byte b3, byte b4)
         {
             // b1 is the most significant byte: 00 01 02 03 gives 0x00010203 = 66051.
-            byte[] fuel = { b1, b2, b3, b4 };
+            byte[] bytes = { b1, b2, b3, b4 };
             if (BitConverter.IsLittleEndian)
             {
-                Array.Reverse(fuel);
+                Array.Reverse(bytes);
             }
-            uint endValue = BitConverter.ToUInt32(fuel, 0);
-            return endValue;
+            return BitConverter.ToUInt32(bytes, 0);
         }
 
         public static ushort shortAdres(string adres)
         {
-            int adresInt = Convert.ToInt32(adres);
             // "40001" gives 0. Numbers below 40001 wrap in the ushort cast, for example 40000
             // gives 65535.
-            int returnValue = adresInt - 40001;
-            return (ushort)returnValue;
+            return (ushort)(Convert.ToInt32(adres) - 40001);
         }
 
         public static string strAdres(ushort adres)
         {
-            int adresInt = Convert.ToInt32(adres);
             // Inverse of shortAdres: 348 gives "40349".
-            return (adresInt + 40001).ToString();
+            return (adres + 40001).ToString();
         }
     }
 }
