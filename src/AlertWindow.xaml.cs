@@ -27,20 +27,20 @@ namespace EnergyAnalyzer
             lblAlertTitle.Content = rm.GetString("lblAlertTitle", ci);
             btnOK.Content = rm.GetString("btnOK", ci);
 
-            int caller = 0;
+            int bolmeSayisi = 0;
             // Owner must be set before showing, and the second dot-separated part of its text is
             // compared.
             string[] windowName = Owner.ToString().Split('.');
 
             if (windowName[1] == "MainWindow" || windowName[1] == "setWindow")
-                caller = 4;
+                bolmeSayisi = 4;
             else
-                caller = 2;
+                bolmeSayisi = 2;
 
             // Divisor 2 centres the dialog on the owner. Divisor 4 moves it down 45 and right 90
             // from centre for this 180 by 360 size.
-            this.Top = Owner.Top + (Owner.Height / 2) - (this.Height / caller);
-            this.Left = Owner.Left + (Owner.Width / 2) - (this.Width / caller);
+            this.Top = Owner.Top + (Owner.Height / 2) - (this.Height / bolmeSayisi);
+            this.Left = Owner.Left + (Owner.Width / 2) - (this.Width / bolmeSayisi);
         }
 
         private void btnOK_Click(object sender, RoutedEventArgs e)

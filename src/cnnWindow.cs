@@ -80,23 +80,23 @@ namespace EnergyAnalyzer
             lblResTimeoutUnit.Content = rm.GetString("lblResTimeoutUnit", ci);
 
 
-            float c = 0;
+            float bolmeSayisi = 0;
             // For an owner named "EnergyAnalyzer.MainWindow" the second part is "MainWindow". A
             // type name with no dot would make sOwner[1] throw.
             string[] sOwner = this.Owner.ToString().Split('.');
             if (sOwner[1] == "MainWindow")
-                c = 2.75f;
+                bolmeSayisi = 2.75f;
             else
-                c = 1.9f;
+                bolmeSayisi = 1.9f;
 
             // Example: with an owner Top of 100 and Height of 600, this window's Height of 380 and
-            // c = 2.75, Top = 100 + 300 − 138.2 ≈ 261.8.
+            // bolmeSayisi = 2.75, Top = 100 + 300 − 138.2 ≈ 261.8.
             this.Top = this.Owner.Top +
                    (this.Owner.Height / 2) -
-                   ((this.Height) / c);
+                   ((this.Height) / bolmeSayisi);
             this.Left = this.Owner.Left +
                         (this.Owner.Width / 2) -
-                        (this.Width / c);
+                        (this.Width / bolmeSayisi);
 
             //eventları ayarladım
             cnnRTU.Checked += new RoutedEventHandler(radioChecked);
