@@ -71,7 +71,7 @@ namespace EnergyAnalyzer
             wW.BorderBrush = Brushes.DarkRed;
             wW.Show();
 
-            if (EnergyAnalyzer.Properties.tcpSettings.Default.cnnTCP)
+            if (Properties.tcpSettings.Default.cnnTCP)
             {
                 if(!mWin.rwd.connected)
                 {
@@ -83,13 +83,13 @@ namespace EnergyAnalyzer
                 {
                     // Each enum value is a start register address to try. The first address whose
                     // reading maps to a known model wins, and the rest are skipped.
-                    Array intervals = Enum.GetValues(typeof(Data.MODEL_ADRESLERI));
+                    Array modelAdresleri = Enum.GetValues(typeof(Data.MODEL_ADRESLERI));
 
-                    foreach (int num in intervals)
+                    foreach (int adres in modelAdresleri)
                     {
                         // A match sets lstModel.SelectedIndex, which raises Liste_Degisti and so
                         // updates the picture and the Save/Cancel buttons.
-                        if (ModelGetir(Convert.ToUInt16(num)))
+                        if (ModelGetir(Convert.ToUInt16(adres)))
                         {
                             wW.Close();
                             mWin.CloseCnnTCP();
@@ -120,11 +120,11 @@ namespace EnergyAnalyzer
 
                 if(mWin.rwd.sp.IsOpen)
                 {
-                    Array intervals = Enum.GetValues(typeof(Data.MODEL_ADRESLERI));
+                    Array modelAdresleri = Enum.GetValues(typeof(Data.MODEL_ADRESLERI));
 
-                    foreach (int num in intervals)
+                    foreach (int adres in modelAdresleri)
                     {
-                        if (ModelGetir(Convert.ToUInt16(num)))
+                        if (ModelGetir(Convert.ToUInt16(adres)))
                         {
                             wW.Close();
                             mWin.CloseCnn();
@@ -187,12 +187,12 @@ namespace EnergyAnalyzer
         /// </summary>
         public static void DosyaOku()
         {
-            Data.portSettings.deviceModel = EnergyAnalyzer.Properties.portSettings.Default.deviceModel;
+            Data.portSettings.deviceModel = Properties.portSettings.Default.deviceModel;
         }
         private void DosyaYaz()
         {
-            EnergyAnalyzer.Properties.portSettings.Default.deviceModel = Data.portSettings.deviceModel;
-            EnergyAnalyzer.Properties.portSettings.Default.Save();
+            Properties.portSettings.Default.deviceModel = Data.portSettings.deviceModel;
+            Properties.portSettings.Default.Save();
         }
         public void FillDataModel()
         {
@@ -216,7 +216,6 @@ namespace EnergyAnalyzer
 
         private bool ModelGetir(ushort startAdres)
         {
-            byte slaveID = Convert.ToByte(Data.portSettings.slaveID);
             // Reads two registers from startAdres. An empty intRegs afterwards is treated as a
             // failed read.
             mWin.rwd.ReadDefaultSettings(startAdres, 2);
@@ -226,7 +225,7 @@ namespace EnergyAnalyzer
             }
             else
             {
-                uint model_3_rakam = mWin.rwd.intRegs.ElementAt<KeyValuePair<string, uint>>(0).Value;
+                uint model_3_rakam = mWin.rwd.intRegs.ElementAt(0).Value;
                 // The first register's integer value, as decimal text, is looked up in the model
                 // list. A negative index means no match.
                 int secilenModelIndeksi = Metodlar.modelSiraGetir(model_3_rakam.ToString());

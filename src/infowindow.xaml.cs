@@ -46,12 +46,12 @@ namespace EnergyAnalyzer
                 // Forces '.' as the decimal separator while formatting the firmware version. It is
                 // set back to ',' only for tr-TR, so other cultures keep '.'.
                 ci.NumberFormat.NumberDecimalSeparator = ".";
-                float firmware_version = mWin.rwd.floatRegs.ElementAt<KeyValuePair<string, float>>(0).Value;
+                float firmware_version = mWin.rwd.floatRegs.ElementAt(0).Value;
                 // "0.0##" shows one to three decimals. For example, 2 gives "2.0" and 2.125 gives
                 // "2.125".
                 lblDFV.Content = String.Format(ci, "{0:0.0##}", firmware_version);
                 // The model number comes from the second integer entry, not the first.
-                float devicemodel = (float)mWin.rwd.intRegs.ElementAt<KeyValuePair<string, uint>>(1).Value;
+                float devicemodel = mWin.rwd.intRegs.ElementAt(1).Value;
                 // The "#" format prints no decimals, and prints an empty string when the value is
                 // 0.
                 lblDM.Content = String.Format(ci, "{0:#}", devicemodel);

@@ -48,9 +48,9 @@ namespace EnergyAnalyzer.Tests
 
             // As deviceWindow.ModelGetir: the first address whose first pair is a known model.
             int found = -1;
-            foreach (int num in Enum.GetValues(typeof(Data.MODEL_ADRESLERI)))
+            foreach (int adres in Enum.GetValues(typeof(Data.MODEL_ADRESLERI)))
             {
-                rwd.ReadDefaultSettings(Convert.ToUInt16(num), 2);
+                rwd.ReadDefaultSettings(Convert.ToUInt16(adres), 2);
                 if (rwd.intRegs.Count > 0)
                 {
                     found = Metodlar.modelSiraGetir(rwd.intRegs.ElementAt(0).Value.ToString());
