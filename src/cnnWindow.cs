@@ -54,7 +54,7 @@ namespace EnergyAnalyzer
             }
 
             //resource manager fonksiyonu ile dil sınıfı oluşturuldu.
-            ci = System.Threading.Thread.CurrentThread.CurrentUICulture;
+            ci = Thread.CurrentThread.CurrentUICulture;
             // The resource set is chosen by two-letter language code, for example
             // "EnergyAnalyzer.lang.en". A culture with no such set makes GetString throw
             // MissingManifestResourceException.
@@ -245,8 +245,8 @@ namespace EnergyAnalyzer
             // and loopCount counts them one by one, so the bar is driven by the raw attempt count.
             this.w.progWait.Maximum = 5187;
             this.w.progWait.Value = 0;
-            this.w.progWait.Visibility = System.Windows.Visibility.Visible;
-            this.w.lblESC.Visibility = System.Windows.Visibility.Visible;
+            this.w.progWait.Visibility = Visibility.Visible;
+            this.w.lblESC.Visibility = Visibility.Visible;
             this.w.BorderBrush = System.Windows.Media.Brushes.DarkRed;
             this.w.Show();
 
@@ -433,7 +433,7 @@ namespace EnergyAnalyzer
         }//PortStatus
 
         //RTU VE TCP CHECKED OLDUĞUNDA OLAN DURUML
-        private void radioChecked(System.Object sender, RoutedEventArgs e)
+        private void radioChecked(object sender, RoutedEventArgs e)
         {
             // When the chosen link is the same as the previous mode, Save and Cancel are turned
             // off; when it differs, they are turned on. On the serial side this happens only if a
@@ -837,7 +837,7 @@ namespace EnergyAnalyzer
             // Rates are tried from fastest to slowest. The switch below gives slower rates a
             // longer wait, from 20 at 57600 up to 400 at 1200, because each frame takes longer on
             // the line.
-            ArrayList baudRateT = new System.Collections.ArrayList { 57600, 38400, 19200, 9600, 4800, 2400, 1200 };
+            ArrayList baudRateT = new ArrayList { 57600, 38400, 19200, 9600, 4800, 2400, 1200 };
             int loopCount = 0;
 
             // The worker thread may not touch lstPorts, so the selected port is read on the UI
@@ -856,9 +856,9 @@ namespace EnergyAnalyzer
 
             if (port != null)
             {
-                foreach (int rateArray in baudRateT)
+                foreach (int baudRate in baudRateT)
                 {
-                    switch (rateArray)
+                    switch (baudRate)
                     {
                         case 1200:
                             modelWaitTime = 400;
@@ -886,7 +886,7 @@ namespace EnergyAnalyzer
                     // turned back into a Parity for tempParite when a device answers.
                     for (indeks = 0; indeks <= 2; indeks++)
                     {
-                        mWin.rwd.Open(port, rateArray, Metodlar.indeksToParite(indeks), modelWaitTime);
+                        mWin.rwd.Open(port, baudRate, Metodlar.indeksToParite(indeks), modelWaitTime);
                         // adres is a byte, so the upper bound of 247 keeps adres++ from wrapping
                         // past 255 back to 0, which would make this loop endless. Each address
                         // from 1 to 247 is tried once for every rate and parity.
@@ -905,7 +905,7 @@ namespace EnergyAnalyzer
                                 // Results are kept in fields and the method returns without
                                 // setting e.Cancel, so RunWorkerCompleted applies them on the UI
                                 // thread.
-                                tempBaudRate = rateArray;
+                                tempBaudRate = baudRate;
                                 tempParite = Metodlar.indeksToParite(indeks);
                                 tempSlaveID = adres;
 
